@@ -450,7 +450,7 @@ public static class SSEUiaFreshRaw
             || info.IsOffscreen
             || !GridRect(info, null)
           )
-            return result;
+            return Reject(result, "fresh-grid-element-unbound", stack);
           // Kept so that the second read must report exactly the same rectangle.
           var rect = info.BoundingRectangle;
           var tableRect = new[] { rect.X, rect.Y, rect.Width, rect.Height };
@@ -493,7 +493,7 @@ public static class SSEUiaFreshRaw
             || again.IsOffscreen
             || !GridRect(again, tableRect)
           )
-            return result;
+            return Reject(result, "fresh-grid-element-unbound", stack);
           GridAncestry(
             entry.Element,
             hwnd,

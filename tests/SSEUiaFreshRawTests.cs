@@ -244,4 +244,16 @@ public class SSEUiaFreshRawTests
     Add(host.Content, ControlType.Button, "w.c.t");
     Assert.Equal("fresh-grid-root-unbound", host.Grid(Rid(table), "w.c.t").Reason);
   }
+
+  [Fact]
+  public void GridTableRefusingTheFoundTableReportsWhatIsStillQueued()
+  {
+    var host = new Host();
+    Add(host.Content, ControlType.Button, "w.c.ok");
+    var table = host.Content.Add(new AutomationElement(Pid, ControlType.Table, "w.c.t", Box, isEnabled: false));
+    var result = host.Grid(Rid(table), "w.c.t");
+    Assert.False(result.Ok);
+    Assert.Equal("fresh-grid-element-unbound", result.Reason);
+    Assert.Equal(1, result.RemainingQueued);
+  }
 }
