@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Automation;
 using Xunit;
@@ -114,7 +115,7 @@ public class SSEUiaFreshRawTests
       SSEUiaFreshRaw.Focus(new IntPtr(1), Pid, Rid(button), "w.c.ok", "Button"),
       SSEUiaFreshRaw.ModelCells(host.Hwnd, Pid, "w.c.ok", new[] { Rid(button) }),
       SSEUiaFreshRaw.ModelCells(host.Hwnd, Pid, "w.c.ok", new[] { Rid(button), Rid(button) }),
-      SSEUiaFreshRaw.ModelCells(host.Hwnd, Pid, "w.c.ok", new string[101]),
+      SSEUiaFreshRaw.ModelCells(host.Hwnd, Pid, "w.c.ok", Enumerable.Range(0, 101).Select(i => i.ToString()).ToArray()),
     };
     foreach (var result in refused)
     {
@@ -241,8 +242,11 @@ public class SSEUiaFreshRawTests
     var offPath = Add(Add(host.Content, ControlType.Group, "w.x"), ControlType.Table, "w.c.x.t");
     Assert.Equal("fresh-grid-root-unbound", host.Grid(Rid(offPath), "w.c.x.t").Reason);
 
-    Add(host.Content, ControlType.Button, "w.c.t");
-    Assert.Equal("fresh-grid-root-unbound", host.Grid(Rid(table), "w.c.t").Reason);
+    // Two siblings of automation id "w.c.t", the table last.
+    var repeated = new Host();
+    Add(repeated.Content, ControlType.Button, "w.c.t");
+    table = Add(repeated.Content, ControlType.Table, "w.c.t");
+    Assert.Equal("fresh-grid-root-unbound", repeated.Grid(Rid(table), "w.c.t").Reason);
   }
 
   [Fact]
