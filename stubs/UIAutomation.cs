@@ -1,5 +1,5 @@
 // Stand-in for Windows UI Automation (UIAutomationClient, UIAutomationTypes and WindowsBase), which
-// these machines lack. It holds only the members the library calls, plus what a caller needs to play
+// exists only on Windows. It holds only the members the library calls, plus what a caller needs to play
 // the host's part: build a tree of elements and register windows by handle. It answers from that
 // tree alone. On Windows the real assemblies take its place.
 using System;
