@@ -8,6 +8,8 @@ using System.Windows.Automation;
 /// </summary>
 internal static class Program
 {
+  private const int ProcessId = 4242;
+
   private static string Rid(AutomationElement element)
   {
     return string.Join(".", element.GetRuntimeId());
@@ -21,8 +23,6 @@ internal static class Program
         + result.RemainingQueued
     );
   }
-
-  private const int ProcessId = 4242;
 
   private static AutomationElement Element(
     ControlType type,
