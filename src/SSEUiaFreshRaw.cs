@@ -39,10 +39,10 @@ public static class SSEUiaFreshRaw
   }
 
   /// <summary>
-  /// Despite the name this also finishes successful results: it records the reason and how much
-  /// work was left queued.
+  /// Finishes a result, successful or refused: it records the reason and how much work was left
+  /// queued.
   /// </summary>
-  private static SSEUiaFreshRawResult Reject(
+  private static SSEUiaFreshRawResult Finish(
     SSEUiaFreshRawResult result,
     string reason,
     Stack<Entry> stack
@@ -450,7 +450,7 @@ public static class SSEUiaFreshRaw
             || info.IsOffscreen
             || !GridRect(info, null)
           )
-            return Reject(result, "fresh-grid-element-unbound", stack);
+            return Finish(result, "fresh-grid-element-unbound", stack);
           // Kept so that the second read must report exactly the same rectangle.
           var rect = info.BoundingRectangle;
           var tableRect = new[] { rect.X, rect.Y, rect.Width, rect.Height };
@@ -493,7 +493,7 @@ public static class SSEUiaFreshRaw
             || again.IsOffscreen
             || !GridRect(again, tableRect)
           )
-            return Reject(result, "fresh-grid-element-unbound", stack);
+            return Finish(result, "fresh-grid-element-unbound", stack);
           GridAncestry(
             entry.Element,
             hwnd,
@@ -508,7 +508,7 @@ public static class SSEUiaFreshRaw
           result.Ok = true;
           result.Element = entry.Element;
           result.FoundNodes = 1;
-          return Reject(result, "fresh-exact-grid-table", stack);
+          return Finish(result, "fresh-exact-grid-table", stack);
         }
 
         var first = walker.GetFirstChild(entry.Element);
@@ -548,11 +548,11 @@ public static class SSEUiaFreshRaw
     }
     catch (GridProofFailure proof)
     {
-      return Reject(result, proof.Reason, stack);
+      return Finish(result, proof.Reason, stack);
     }
     catch
     {
-      return Reject(result, "fresh-grid-walk-error", stack);
+      return Finish(result, "fresh-grid-walk-error", stack);
     }
   }
 
@@ -596,7 +596,7 @@ public static class SSEUiaFreshRaw
           result.VisitedNodes >= 2048
           || timer.ElapsedMilliseconds >= 5000
         )
-          return Reject(result, "fresh-focus-walk-limited", stack);
+          return Finish(result, "fresh-focus-walk-limited", stack);
 
         var entry = stack.Pop();
         var current = entry.Element;
@@ -604,7 +604,7 @@ public static class SSEUiaFreshRaw
         var rawRid = RuntimeId(current);
         result.VisitedNodes++;
         if (string.IsNullOrEmpty(rawRid) || !visited.Add(rawRid))
-          return Reject(result, "fresh-focus-walk-cycle", stack);
+          return Finish(result, "fresh-focus-walk-cycle", stack);
         if (info.ProcessId != processId)
           continue;
         // The root is the window itself; other windows below it are skipped with their subtrees.
@@ -619,7 +619,7 @@ public static class SSEUiaFreshRaw
           // The time is checked again right before accepting a match, so a match found after the
           // limit is refused.
           if (requested == null && timer.ElapsedMilliseconds >= 5000)
-            return Reject(result, "fresh-focus-walk-limited", stack);
+            return Finish(result, "fresh-focus-walk-limited", stack);
           // Cells must be DataItems sharing aid; a single request uses expectedType, where any
           // value besides Table or Button means DataItem.
           bool typeMatches = requested != null
@@ -641,14 +641,14 @@ public static class SSEUiaFreshRaw
             || info.BoundingRectangle.Width <= 0
             || info.BoundingRectangle.Height <= 0
           )
-            return Reject(result, "fresh-focus-element-unbound", stack);
+            return Finish(result, "fresh-focus-element-unbound", stack);
 
           if (requested == null)
           {
             result.Ok = true;
             result.Element = current;
             result.FoundNodes = 1;
-            return Reject(result, "fresh-exact-focus-element", stack);
+            return Finish(result, "fresh-exact-focus-element", stack);
           }
 
           // One bad candidate refuses the whole request rather than being skipped.
@@ -658,13 +658,13 @@ public static class SSEUiaFreshRaw
           {
             result.Ok = true;
             result.Elements = found;
-            return Reject(result, "fresh-exact-model-cells", stack);
+            return Finish(result, "fresh-exact-model-cells", stack);
           }
         }
 
         var first = walker.GetFirstChild(current);
         if (first != null && entry.Depth >= 16)
-          return Reject(result, "fresh-focus-walk-depth", stack);
+          return Finish(result, "fresh-focus-walk-depth", stack);
         var children = new HashSet<string>(StringComparer.Ordinal);
         while (first != null)
         {
@@ -672,10 +672,10 @@ public static class SSEUiaFreshRaw
             stack.Count + result.VisitedNodes >= 2048
             || timer.ElapsedMilliseconds >= 5000
           )
-            return Reject(result, "fresh-focus-walk-limited", stack);
+            return Finish(result, "fresh-focus-walk-limited", stack);
           var childRid = RuntimeId(first);
           if (string.IsNullOrEmpty(childRid) || !children.Add(childRid))
-            return Reject(result, "fresh-focus-walk-cycle", stack);
+            return Finish(result, "fresh-focus-walk-cycle", stack);
           stack.Push(new Entry(first, entry.Depth + 1));
           first = walker.GetNextSibling(first);
         }
@@ -686,7 +686,7 @@ public static class SSEUiaFreshRaw
     }
     catch
     {
-      return Reject(result, "fresh-focus-walk-error", stack);
+      return Finish(result, "fresh-focus-walk-error", stack);
     }
   }
 
