@@ -269,11 +269,11 @@ public static class SSEUiaFreshRaw
         if (siblingParent == null)
           throw new GridProofFailure("fresh-grid-root-unbound");
         string siblingParentRid;
-        var proof = budget.Read(siblingParent, out siblingParentRid);
+        var siblingParentInfo = budget.Read(siblingParent, out siblingParentRid);
         if (
           siblingParentRid != parentRid
-          || proof.AutomationId != parentInfo.AutomationId
-          || proof.ProcessId != processId
+          || siblingParentInfo.AutomationId != parentInfo.AutomationId
+          || siblingParentInfo.ProcessId != processId
         )
           throw new GridProofFailure("fresh-grid-root-unbound");
         if (siblingInfo.AutomationId == aid)
@@ -479,10 +479,10 @@ public static class SSEUiaFreshRaw
             windowAid,
             budget
           );
-          string rechecked;
-          var again = budget.Read(entry.Element, out rechecked);
+          string tableRidNow;
+          var again = budget.Read(entry.Element, out tableRidNow);
           if (
-            rechecked != tableRid
+            tableRidNow != tableRid
             || again.AutomationId != tableAid
             || again.ProcessId != processId
             || (
@@ -511,44 +511,44 @@ public static class SSEUiaFreshRaw
           return Finish(result, "fresh-exact-grid-table", stack);
         }
 
-        var first = walker.GetFirstChild(entry.Element);
+        var child = walker.GetFirstChild(entry.Element);
         budget.Check();
         // Leaf nodes are allowed at depth 16; only going deeper is refused.
-        if (first != null && entry.Depth >= 16)
+        if (child != null && entry.Depth >= 16)
           throw new GridProofFailure("fresh-grid-walk-depth");
         var children = new HashSet<string>(StringComparer.Ordinal);
-        while (first != null)
+        while (child != null)
         {
           string childRid;
-          budget.Read(first, out childRid);
+          budget.Read(child, out childRid);
           if (!children.Add(childRid))
             throw new GridProofFailure("fresh-grid-walk-cycle");
           budget.Check();
-          var childParent = walker.GetParent(first);
+          var childParent = walker.GetParent(child);
           budget.Check();
           if (childParent == null)
             throw new GridProofFailure("fresh-grid-root-unbound");
           string parentRid;
-          var parent = budget.Read(childParent, out parentRid);
+          var parentInfo = budget.Read(childParent, out parentRid);
           if (
             parentRid != rid
-            || parent.AutomationId != info.AutomationId
-            || parent.ProcessId != processId
+            || parentInfo.AutomationId != info.AutomationId
+            || parentInfo.ProcessId != processId
           )
             throw new GridProofFailure("fresh-grid-root-unbound");
           // Counts queued nodes too, so the stack can never hold more than the node limit allows.
           if (stack.Count + result.VisitedNodes >= 2048)
             throw new GridProofFailure("fresh-grid-walk-limited");
-          stack.Push(new Entry(first, entry.Depth + 1));
-          first = walker.GetNextSibling(first);
+          stack.Push(new Entry(child, entry.Depth + 1));
+          child = walker.GetNextSibling(child);
           budget.Check();
         }
       }
       return result;
     }
-    catch (GridProofFailure proof)
+    catch (GridProofFailure failure)
     {
-      return Finish(result, proof.Reason, stack);
+      return Finish(result, failure.Reason, stack);
     }
     catch
     {
@@ -611,10 +611,10 @@ public static class SSEUiaFreshRaw
         if (entry.Depth > 0 && info.ControlType == ControlType.Window)
           continue;
 
-        bool candidateRid = requested == null
+        bool isCandidate = requested == null
           ? rawRid == rid && info.AutomationId == aid
           : requested.Contains(rawRid);
-        if (candidateRid)
+        if (isCandidate)
         {
           // The time is checked again right before accepting a match, so a match found after the
           // limit is refused.
@@ -662,22 +662,22 @@ public static class SSEUiaFreshRaw
           }
         }
 
-        var first = walker.GetFirstChild(current);
-        if (first != null && entry.Depth >= 16)
+        var child = walker.GetFirstChild(current);
+        if (child != null && entry.Depth >= 16)
           return Finish(result, "fresh-focus-walk-depth", stack);
         var children = new HashSet<string>(StringComparer.Ordinal);
-        while (first != null)
+        while (child != null)
         {
           if (
             stack.Count + result.VisitedNodes >= 2048
             || timer.ElapsedMilliseconds >= 5000
           )
             return Finish(result, "fresh-focus-walk-limited", stack);
-          var childRid = RuntimeId(first);
+          var childRid = RuntimeId(child);
           if (string.IsNullOrEmpty(childRid) || !children.Add(childRid))
             return Finish(result, "fresh-focus-walk-cycle", stack);
-          stack.Push(new Entry(first, entry.Depth + 1));
-          first = walker.GetNextSibling(first);
+          stack.Push(new Entry(child, entry.Depth + 1));
+          child = walker.GetNextSibling(child);
         }
       }
       // The walk finished without finding everything requested, so the default refusal reason is
